@@ -279,6 +279,12 @@ namespace Contrast.Bootstrapper.Application.Models
                 var fullPath = Path.GetFullPath(path);
                 if (Path.IsPathRooted(fullPath))
                 {
+                    // DriveInfo does not take a share's root, such as \\server\share.
+                    if (Uri.TryCreate(fullPath, UriKind.Absolute, out Uri uri) && uri.IsUnc)
+                    {
+                        return true;
+                    }
+
                     var driveInfo = new DriveInfo(Directory.GetDirectoryRoot(fullPath));
                     return driveInfo.DriveType == DriveType.Network;
                 }
